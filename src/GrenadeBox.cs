@@ -25,7 +25,7 @@ public class GrenadeBox : MonoBehaviour {
 
 	void OnTriggerEnter(Collider other){
 		if (other.CompareTag("Player")){
-			other.gameObject.GetComponent<PlayerShoot>().AmmoReceived (1,0);
+			other.gameObject.GetComponent<PlayerControl>().AmmoReceived ();
 			// Stop the expiry timer and the spin so the box can't be returned to the pool twice.
 			StopAllCoroutines();
 			ObjectPoolController.Instance.StartPutPool (_transform, 0f);

@@ -62,8 +62,8 @@ public abstract class LEVELCNTRL : MonoBehaviour{
 
 	protected float healthMultiplier = 1;
 	protected float damageMultiplier = 1;
-	protected int sightRangeMin = 400;
-	protected int sightRangeMax = 900;
+	protected float sightRangeMin = 400;
+	protected float sightRangeMax = 900;
 
 	[HideInInspector]
 	public int maxEscapes;
@@ -71,7 +71,7 @@ public abstract class LEVELCNTRL : MonoBehaviour{
 	protected int fightProb = 2;
 	protected int huntProb = 2;
 
-	protected int retaliationRad = 100;
+	protected float retaliationRad = 100;
 
 	[HideInInspector]
 	public int escaped;

@@ -82,6 +82,15 @@ public class MenuControl : MonoBehaviour {
         grenPrizeTMP.text = grenPrize + " $";
     }
 
+    /// <summary>
+    /// Called by the level buttons: the level's scene is "e1m" and its number.
+    /// </summary>
+    public void LoadLevel(int level)
+    {
+        PlayerPrefs.SetInt("curLevel", level);
+        SceneManager.LoadScene("e1m" + level);
+    }
+
     // Each Show for levels and shop
     public void ShowHideShop()
     {

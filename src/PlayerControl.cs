@@ -638,6 +638,7 @@ public class PlayerControl : MonoBehaviour
         }
         // Assumes weps is not empty; the count check in SwitchGuns guards it.
         curWep = weps[wepsIdx];
+        pFire.curWeapon = curWep;
 
         switch (curWep)
         {
@@ -720,6 +721,7 @@ public class PlayerControl : MonoBehaviour
             wepsIdx++;
         }
         curWep = weps[wepsIdx];
+        pFire.curWeapon = curWep;
         switch (curWep)
         {
             case Weapon.bat:

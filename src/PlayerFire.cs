@@ -185,4 +185,13 @@ public class PlayerFire : MonoBehaviour
         }
     }
 
+    IEnumerator Reload()
+    {
+        _playerASource.PlayOneShot(reloadShotgun);
+        yield return new WaitForSeconds(fireRateShotGun * 2);
+        int refill = Mathf.Min(shotgunClipSize - shotgunAmmo, shotgunTotAmmo);
+        shotgunAmmo += refill;
+        shotgunTotAmmo -= refill;
+    }
+
 }

@@ -1,0 +1,7 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+public class CivilianMngr : MonoBehaviour {
+
+	public List<Transform> _targets = new List<Transform>();
+}

@@ -1,0 +1,100 @@
+// Stand-in for the Unity engine's animation, audio, camera and rendering components. Nothing is
+// drawn or heard: each keeps what was asked of it (parameters, clips played, positions) for the
+// host to show.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    [AttributeUsage(AttributeTargets.All)]
+    public class HideInInspector : Attribute { }
+
+    public class Animator : Behaviour
+    {
+        [NonSerialized] readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
+
+        object Get(string name) => parameters.TryGetValue(name, out var v) ? v : null;
+
+        public void SetFloat(string name, float value) => parameters[name] = value;
+        public float GetFloat(string name) => Get(name) is float f ? f : 0;
+        public void SetInteger(string name, int value) => parameters[name] = value;
+        public int GetInteger(string name) => Get(name) is int i ? i : 0;
+        public void SetBool(string name, bool value) => parameters[name] = value;
+        /// <summary>Also tells whether a trigger is set and not yet consumed.</summary>
+        public bool GetBool(string name) => Get(name) is bool b && b;
+        public void SetTrigger(string name) => parameters[name] = true;
+        public void ResetTrigger(string name) => parameters[name] = false;
+    }
+
+    public class Animation : Behaviour
+    {
+        /// <summary>How many times Play was called.</summary>
+        [NonSerialized] public int plays;
+
+        public bool isPlaying => plays > 0;
+        public bool Play()
+        {
+            plays++;
+            return true;
+        }
+    }
+
+    public class AudioClip : Object
+    {
+        public AudioClip(string name) { this.name = name; }
+    }
+
+    public static class AudioListener
+    {
+        public static float volume { get; set; } = 1;
+    }
+
+    public class AudioSource : Behaviour
+    {
+        public AudioClip clip;
+        /// <summary>The names of the clips played, in order.</summary>
+        [NonSerialized] public readonly List<string> played = new List<string>();
+
+        public bool isPlaying { get; private set; }
+
+        public void Play()
+        {
+            isPlaying = true;
+            played.Add(clip ? clip.name : name);
+        }
+
+        public void Stop() => isPlaying = false;
+
+        public void PlayOneShot(AudioClip c) => played.Add(c ? c.name : "(none)");
+    }
+
+    public class Camera : Behaviour
+    {
+        /// <summary>The first enabled camera tagged MainCamera.</summary>
+        public static Camera main =>
+            GameObject.scene.Where(g => g.activeInHierarchy && g.CompareTag("MainCamera"))
+                .Select(g => g.GetComponent<Camera>()).FirstOrDefault(c => c && c.enabled);
+    }
+
+    public class Renderer : Component
+    {
+        public bool enabled = true;
+    }
+
+    public class MeshRenderer : Renderer { }
+
+    public class LineRenderer : Renderer
+    {
+        [NonSerialized] public Vector3[] positions = new Vector3[2];
+
+        public void SetPosition(int index, Vector3 position) => positions[index] = position;
+    }
+
+    public class ParticleSystem : Component
+    {
+        [NonSerialized] public int emitted;
+
+        public void Emit(int count) => emitted += count;
+    }
+}
