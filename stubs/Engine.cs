@@ -101,7 +101,7 @@ namespace UnityEngine
             bool was = activeInHierarchy;
             active = value;
             bool now = activeInHierarchy;
-            if (was != now && inScene) PlayerLoop.ActiveChanged(this, now);
+            if (was != now && inScene && !PlayerLoop.loading) PlayerLoop.ActiveChanged(this, now);
         }
 
         internal void Attach(Component c)

@@ -13,6 +13,8 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         [NonSerialized] readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
+        /// <summary>The triggers set and not yet consumed by an animation.</summary>
+        [NonSerialized] public readonly HashSet<string> triggers = new HashSet<string>();
 
         object Get(string name) => parameters.TryGetValue(name, out var v) ? v : null;
 
@@ -21,10 +23,9 @@ namespace UnityEngine
         public void SetInteger(string name, int value) => parameters[name] = value;
         public int GetInteger(string name) => Get(name) is int i ? i : 0;
         public void SetBool(string name, bool value) => parameters[name] = value;
-        /// <summary>Also tells whether a trigger is set and not yet consumed.</summary>
-        public bool GetBool(string name) => Get(name) is bool b && b;
-        public void SetTrigger(string name) => parameters[name] = true;
-        public void ResetTrigger(string name) => parameters[name] = false;
+        public bool GetBool(string name) => Get(name) is bool b && b || triggers.Contains(name);
+        public void SetTrigger(string name) => triggers.Add(name);
+        public void ResetTrigger(string name) => triggers.Remove(name);
     }
 
     public class Animation : Behaviour
