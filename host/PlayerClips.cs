@@ -7,7 +7,7 @@ using UnityEngine;
 
 public class PlayerClips : MonoBehaviour
 {
-    public const float SwingTime = 0.15f, ThrowTime = 0.5f, Reach = 1.1f;
+    public const float SwingTime = 0.15f, ThrowTime = 0.3f, Reach = 1.1f;
 
     PlayerControl pc;
     Animator anim;

@@ -192,7 +192,7 @@ public static class Scenes
         var z = Make("Zombie" + type);
         Add<Animator>(z, a => a.enabled = false);
         Add<AIScript>(z);
-        var health = Add<BPHealthZpmbie>(z, h => { h.maxHealth = type < 10 ? 8 + type : 40; h.isBoss = type >= 10; });
+        var health = Add<BPHealthZpmbie>(z, h => { h.maxHealth = type < 10 ? 5 + type / 2 : 40; h.isBoss = type >= 10; });
         var body = Make("Body", z.transform, new Vector3(0, 1, 0));
         body.layer = EnemyLayer;
         Add<SphereCollider>(body);
@@ -385,9 +385,9 @@ public static class Scenes
             spawn.tag = "Respawn";
             Add<SuitableSpawnTester>(spawn);
         }
-        var roadGrenade = Make("RoadGrenade", null, new Vector3(-20, 0.3f, 1));
+        var roadGrenade = Make("GrenadeCrate", null, new Vector3(-20, 0, 0));
         roadGrenade.layer = GrenadeLayer;
-        Add<SphereCollider>(roadGrenade, c => c.radius = 0.4f);
+        Add<BoxCollider>(roadGrenade, b => { b.isTrigger = true; b.center = new Vector3(0, 0.8f, 0); b.size = new Vector3(1, 1.6f, 1); });
         Add<GrenadeExp>(roadGrenade, g => g.explosion = explosion);
 
         var levelObject = Make("Level");

@@ -38,7 +38,7 @@ namespace UnityEngine
         /// <summary>Destroyed at the end of the frame in which the delay has passed.</summary>
         public static void Destroy(Object obj, float t)
         {
-            if (obj) PlayerLoop.destroyQueue.Add((obj, Time.time + t));
+            if (obj) PlayerLoop.destroyQueue.Add((obj, Time.timeAsDouble + t));
         }
 
         public static Object[] FindObjectsOfType(Type type)
@@ -183,7 +183,7 @@ namespace UnityEngine
         internal IEnumerator routine;
         internal string methodName;
         internal bool done;
-        internal float resumeAt;
+        internal double resumeAt;
         internal int resumeFrame;
         internal bool endOfFrame;
         internal Coroutine waitFor;
@@ -250,7 +250,7 @@ namespace UnityEngine
         }
 
         public void Invoke(string methodName, float time) =>
-            PlayerLoop.invokes.Add((this, methodName, Time.time + time));
+            PlayerLoop.invokes.Add((this, methodName, Time.timeAsDouble + time));
 
         public void CancelInvoke() => PlayerLoop.invokes.RemoveAll(i => i.owner == this);
     }

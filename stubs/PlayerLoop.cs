@@ -11,7 +11,8 @@ namespace UnityEngine
 {
     public static class Time
     {
-        public static float time { get; internal set; }
+        public static float time => (float)timeAsDouble;
+        public static double timeAsDouble { get; internal set; }
         public static float deltaTime { get; internal set; }
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float timeScale { get; set; } = 1;
@@ -31,8 +32,8 @@ namespace UnityEngine
         public static bool loading;
 
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
-        internal static readonly List<(MonoBehaviour owner, string name, float at)> invokes = new List<(MonoBehaviour, string, float)>();
-        internal static readonly List<(Object obj, float at)> destroyQueue = new List<(Object, float)>();
+        internal static readonly List<(MonoBehaviour owner, string name, double at)> invokes = new List<(MonoBehaviour, string, double)>();
+        internal static readonly List<(Object obj, double at)> destroyQueue = new List<(Object, double)>();
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
 
         internal static MethodInfo FindMethod(Type type, string name, int parameters)
@@ -147,11 +148,11 @@ namespace UnityEngine
             }
             switch (c.routine.Current)
             {
-                case WaitForSeconds w: c.resumeAt = Time.time + w.seconds; c.resumeFrame = Time.frameCount + 1; break;
-                case WaitForEndOfFrame _: c.endOfFrame = true; c.resumeAt = Time.time; c.resumeFrame = Time.frameCount; break;
-                case Coroutine inner: c.waitFor = inner; c.resumeAt = Time.time; c.resumeFrame = Time.frameCount + 1; break;
-                case IEnumerator nested: c.waitFor = c.owner.StartCoroutine(nested); c.resumeAt = Time.time; c.resumeFrame = Time.frameCount + 1; break;
-                default: c.resumeAt = Time.time; c.resumeFrame = Time.frameCount + 1; break;
+                case WaitForSeconds w: c.resumeAt = Time.timeAsDouble + w.seconds; c.resumeFrame = Time.frameCount + 1; break;
+                case WaitForEndOfFrame _: c.endOfFrame = true; c.resumeAt = Time.timeAsDouble; c.resumeFrame = Time.frameCount; break;
+                case Coroutine inner: c.waitFor = inner; c.resumeAt = Time.timeAsDouble; c.resumeFrame = Time.frameCount + 1; break;
+                case IEnumerator nested: c.waitFor = c.owner.StartCoroutine(nested); c.resumeAt = Time.timeAsDouble; c.resumeFrame = Time.frameCount + 1; break;
+                default: c.resumeAt = Time.timeAsDouble; c.resumeFrame = Time.frameCount + 1; break;
             }
         }
 
@@ -159,7 +160,7 @@ namespace UnityEngine
         {
             foreach (var c in coroutines.ToList())
             {
-                if (c.done || c.endOfFrame != endOfFrame || c.resumeFrame > Time.frameCount || c.resumeAt > Time.time) continue;
+                if (c.done || c.endOfFrame != endOfFrame || c.resumeFrame > Time.frameCount || c.resumeAt > Time.timeAsDouble) continue;
                 if (c.waitFor != null && !c.waitFor.done) continue;
                 if (!c.owner) c.done = true;
                 else Advance(c);
@@ -179,7 +180,7 @@ namespace UnityEngine
             SceneManagement.SceneManager.LoadPending();
             Time.frameCount++;
             Time.deltaTime = dt * Time.timeScale;
-            Time.time += Time.deltaTime;
+            Time.timeAsDouble += Time.deltaTime;
             var scripts = GameObject.scene.SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList();
             foreach (var mb in scripts)
                 if (!mb.destroyed && !mb.started && mb.isActiveAndEnabled && mb.awoken)
@@ -190,7 +191,7 @@ namespace UnityEngine
             Each(scripts, "FixedUpdate");
             Physics.Simulate(Time.deltaTime);
             Each(scripts, "Update");
-            foreach (var inv in invokes.Where(i => i.at <= Time.time).ToList())
+            foreach (var inv in invokes.Where(i => i.at <= Time.timeAsDouble).ToList())
             {
                 invokes.Remove(inv);
                 if (!inv.owner) continue;
@@ -201,7 +202,7 @@ namespace UnityEngine
             RunCoroutines(false);
             Each(scripts, "LateUpdate");
             RunCoroutines(true);
-            foreach (var d in destroyQueue.Where(d => d.at <= Time.time).ToList())
+            foreach (var d in destroyQueue.Where(d => d.at <= Time.timeAsDouble).ToList())
             {
                 destroyQueue.Remove(d);
                 DestroyNow(d.obj);
