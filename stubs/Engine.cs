@@ -41,6 +41,7 @@ namespace UnityEngine
             if (obj) PlayerLoop.destroyQueue.Add((obj, Time.timeAsDouble + t));
         }
 
+        /// <summary>The objects and components of the active objects of the scene.</summary>
         public static Object[] FindObjectsOfType(Type type)
         {
             var found = new List<Object>();
@@ -48,7 +49,7 @@ namespace UnityEngine
             {
                 if (!go.activeInHierarchy) continue;
                 if (type.IsInstanceOfType(go)) found.Add(go);
-                else found.AddRange(go.components.Where(c => type.IsInstanceOfType(c) && (!(c is Behaviour b) || b.enabled)));
+                else found.AddRange(go.components.Where(c => type.IsInstanceOfType(c)));
             }
             var arr = Array.CreateInstance(type, found.Count);
             for (int i = 0; i < found.Count; i++) arr.SetValue(found[i], i);
@@ -124,9 +125,6 @@ namespace UnityEngine
 
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
 
-        public T GetComponentInChildren<T>() where T : Component =>
-            transform.Tree().Select(t => t.gameObject.GetComponent<T>()).FirstOrDefault(c => c);
-
         public T[] GetComponentsInChildren<T>() =>
             transform.Tree().SelectMany(t => t.gameObject.components.OfType<T>()).ToArray();
 
@@ -153,7 +151,6 @@ namespace UnityEngine
 
         public Component GetComponent(Type type) => go.GetComponent(type);
         public T GetComponent<T>() => go.GetComponent<T>();
-        public T GetComponentInChildren<T>() where T : Component => go.GetComponentInChildren<T>();
         public T[] GetComponentsInChildren<T>() => go.GetComponentsInChildren<T>();
         public bool CompareTag(string t) => go.CompareTag(t);
     }
@@ -186,7 +183,6 @@ namespace UnityEngine
         internal double resumeAt;
         internal int resumeFrame;
         internal bool endOfFrame;
-        internal Coroutine waitFor;
     }
 
     public class YieldInstruction { }
@@ -234,11 +230,6 @@ namespace UnityEngine
             foreach (var c in PlayerLoop.coroutines.Where(c => c.owner == this && c.routine == routine)) c.done = true;
         }
 
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null) routine.done = true;
-        }
-
         public void StopCoroutine(string methodName)
         {
             foreach (var c in PlayerLoop.coroutines.Where(c => c.owner == this && c.methodName == methodName)) c.done = true;
@@ -251,8 +242,6 @@ namespace UnityEngine
 
         public void Invoke(string methodName, float time) =>
             PlayerLoop.invokes.Add((this, methodName, Time.timeAsDouble + time));
-
-        public void CancelInvoke() => PlayerLoop.invokes.RemoveAll(i => i.owner == this);
     }
 
     public class Transform : Component, IEnumerable
@@ -261,7 +250,6 @@ namespace UnityEngine
         [NonSerialized] internal readonly List<Transform> children = new List<Transform>();
         public Vector3 localPosition;
         public Quaternion localRotation = Quaternion.identity;
-        public Vector3 localScale = Vector3.one;
 
         public Transform parent
         {
@@ -284,8 +272,6 @@ namespace UnityEngine
         }
 
         public Transform root => parentTransform == null ? this : parentTransform.root;
-        public int childCount => children.Count;
-        public Transform GetChild(int i) => children[i];
         public Transform Find(string n) => children.FirstOrDefault(c => c.name == n);
         public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
 
@@ -365,7 +351,6 @@ namespace UnityEngine
             go.transform.SetParent(parent, false);
             go.transform.localPosition = source.localPosition;
             go.transform.localRotation = source.localRotation;
-            go.transform.localScale = source.localScale;
             map[source.gameObject] = go;
             map[source] = go.transform;
             foreach (var comp in source.gameObject.components.Where(x => !(x is Transform) && !x.destroyed)) map[comp] = null;

@@ -33,7 +33,6 @@ namespace UnityEngine
         /// <summary>How many times Play was called.</summary>
         [NonSerialized] public int plays;
 
-        public bool isPlaying => plays > 0;
         public bool Play()
         {
             plays++;

@@ -7,7 +7,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
+    public enum ForceMode { Force, Impulse }
 
     public struct LayerMask
     {
@@ -67,7 +67,7 @@ namespace UnityEngine
 
     public class BoxCollider : Collider
     {
-        public Vector3 size = Vector3.one;
+        public Vector3 size = new Vector3(1, 1, 1);
 
         Vector3 min => worldCenter - size / 2;
         Vector3 max => worldCenter + size / 2;
@@ -131,19 +131,11 @@ namespace UnityEngine
     {
         public Vector3 velocity;
         public bool isKinematic;
-        public bool useGravity = true;
-        public float mass = 1;
 
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
         {
             if (isKinematic) return;
-            switch (mode)
-            {
-                case ForceMode.Impulse: velocity += force / mass; break;
-                case ForceMode.VelocityChange: velocity += force; break;
-                case ForceMode.Acceleration: velocity += force * Time.fixedDeltaTime; break;
-                default: velocity += force * Time.fixedDeltaTime / mass; break;
-            }
+            velocity += mode == ForceMode.Impulse ? force : force * Time.fixedDeltaTime;
         }
 
         /// <summary>Pushes away from the blast, falling off to nothing at radius; the modifier lifts the push.</summary>
@@ -213,7 +205,7 @@ namespace UnityEngine
             foreach (var rb in GameObject.scene.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Rigidbody>()).ToList())
             {
                 if (rb.isKinematic || rb.destroyed) continue;
-                if (rb.useGravity) rb.velocity += gravity * dt;
+                rb.velocity += gravity * dt;
                 Vector3 p = rb.transform.position + rb.velocity * dt;
                 if (p.y <= 0)
                 {
@@ -228,7 +220,7 @@ namespace UnityEngine
                 for (int j = i + 1; j < all.Count; j++)
                 {
                     Collider a = all[i], b = all[j];
-                    if (!(a.isTrigger || b.isTrigger) || !(Moves(a) || Moves(b)) || a.transform.root == b.transform.root) continue;
+                    if (!(a.isTrigger || b.isTrigger) || !(Moves(a) || Moves(b))) continue;
                     if (!a.Overlaps(b)) continue;
                     now.Add((a, b));
                     if (touching.Contains((a, b))) continue;

@@ -132,7 +132,6 @@ namespace UnityEngine
         /// <summary>Runs a coroutine up to its next yield.</summary>
         internal static void Advance(Coroutine c)
         {
-            c.waitFor = null;
             c.endOfFrame = false;
             bool more;
             try { more = c.routine.MoveNext(); }
@@ -150,8 +149,6 @@ namespace UnityEngine
             {
                 case WaitForSeconds w: c.resumeAt = Time.timeAsDouble + w.seconds; c.resumeFrame = Time.frameCount + 1; break;
                 case WaitForEndOfFrame _: c.endOfFrame = true; c.resumeAt = Time.timeAsDouble; c.resumeFrame = Time.frameCount; break;
-                case Coroutine inner: c.waitFor = inner; c.resumeAt = Time.timeAsDouble; c.resumeFrame = Time.frameCount + 1; break;
-                case IEnumerator nested: c.waitFor = c.owner.StartCoroutine(nested); c.resumeAt = Time.timeAsDouble; c.resumeFrame = Time.frameCount + 1; break;
                 default: c.resumeAt = Time.timeAsDouble; c.resumeFrame = Time.frameCount + 1; break;
             }
         }
@@ -161,7 +158,6 @@ namespace UnityEngine
             foreach (var c in coroutines.ToList())
             {
                 if (c.done || c.endOfFrame != endOfFrame || c.resumeFrame > Time.frameCount || c.resumeAt > Time.timeAsDouble) continue;
-                if (c.waitFor != null && !c.waitFor.done) continue;
                 if (!c.owner) c.done = true;
                 else Advance(c);
             }
