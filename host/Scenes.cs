@@ -359,6 +359,7 @@ public static class Scenes
             e.footsteps = new[] { new EFTag(new[] { Clip("step1"), Clip("step2") }, "Asphalt") };
         });
         Add<RootMotion.FinalIK.AimIK>(player);
+        Add<Gravity>(player, g => g.gravityForce = 0.5f);
         Add<PlayerClips>(player);
 
         var cam = Make("Main Camera", null, new Vector3(5, 2.5f, 0));

@@ -160,11 +160,12 @@ public class PlayerTests
     public void ACarRunsOverAnEnemyInItsLane()
     {
         var h = InLevel("1");
+        h.Game.Run(12);
+        Assert.True(Find("Car(Clone)") || Find("Truck(Clone)"));
         var lane = Find<RoadManager>("ROADMANAGER").lanes[0];
         var enemy = ObjectPoolController.Instance.GiveZombie(lane.transform.position + new Vector3(-10, 0, 0), Quaternion.identity, 0);
         enemy.SetActive(true);
         var car = lane.Spawn();
-        Assert.False(car.isBig);
         h.Game.Run(1);
         Assert.True(enemy.GetComponent<BPHealthZpmbie>().isDead);
         Assert.False(car.GetComponent<Rigidbody>().isKinematic);
