@@ -160,7 +160,6 @@ public static class Scenes
             c.showReward = rewardText.gameObject; c.rewButton = cashVideo; c.cashtext = cash; c.grenButText = grenButText;
         });
         Add<Button>(cashVideo).onClick.AddListener(cashReward.ShowReward);
-        covers[cashVideo] = new GameObject[0];
 
         menu.confirm = Make("confirm", root.transform, true);
         menu.askText = Tmp("AskText", menu.confirm.transform);

@@ -25,7 +25,6 @@ namespace UnityEngine
         public static bool operator !=(Object a, Object b) => !(a == b);
         public override bool Equals(object o) => o is Object ob ? this == ob : o == null && !this;
         public override int GetHashCode() => System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
-        public override string ToString() => name;
 
         public static T Instantiate<T>(T original) where T : Object =>
             (T)Copier.Instantiate(original, null, null);
@@ -315,7 +314,7 @@ namespace UnityEngine
     {
         public static Object Instantiate(Object original, Vector3? position, Quaternion? rotation)
         {
-            GameObject source = original is Component c ? c.gameObject : (GameObject)original;
+            var source = (GameObject)original;
             var map = new Dictionary<Object, Object>();
             var copy = CopyTree(source.transform, null, map);
             copy.gameObject.name = source.name + "(Clone)";
@@ -336,7 +335,7 @@ namespace UnityEngine
             if (position.HasValue) copy.position = position.Value;
             if (rotation.HasValue) copy.rotation = rotation.Value;
             if (copy.gameObject.activeInHierarchy) PlayerLoop.ActiveChanged(copy.gameObject, true);
-            return original is Component oc ? map[oc] : copy.gameObject;
+            return copy.gameObject;
         }
 
         static Transform CopyTree(Transform source, Transform parent, Dictionary<Object, Object> map)

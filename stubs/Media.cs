@@ -93,8 +93,6 @@ namespace UnityEngine
 
     public class ParticleSystem : Component
     {
-        [NonSerialized] public int emitted;
-
-        public void Emit(int count) => emitted += count;
+        public void Emit(int count) { }
     }
 }

@@ -204,11 +204,5 @@ namespace UnityEngine
                 DestroyNow(d.obj);
             }
         }
-
-        /// <summary>Steps frames of dt seconds until the given seconds of game time have passed.</summary>
-        public static void Run(float seconds, float dt = 0.02f)
-        {
-            for (int i = 0, n = (int)Math.Round(seconds / dt); i < n; i++) Step(dt);
-        }
     }
 }
