@@ -10,10 +10,10 @@ public class SuitableSpawnTester : MonoBehaviour {
 
 	public static List<Transform> suitSpawns = new List<Transform>();
 
-	public static float minDist;
-	public static float maxDist;
+	public static float minDist = 600;
+	public static float maxDist = 3600;
 	public static bool allowBothSides;
-	public static float backDist;
+	public static float backDist = 1;
 
 	Transform _transform;
 	Transform player;

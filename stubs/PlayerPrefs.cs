@@ -15,7 +15,7 @@ namespace UnityEngine
         public static string path =>
             Environment.GetEnvironmentVariable("PLAYERPREFS_PATH") is string p && p != ""
                 ? p
-                : Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "zombie-game", "playerprefs.json");
+                : Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData, Environment.SpecialFolderOption.DoNotVerify), "zombie-game", "playerprefs.json");
 
         static Dictionary<string, JsonElement> Keys
         {
