@@ -11,10 +11,8 @@ public class SpawnCar : MonoBehaviour {
 	public GameObject[] cars;
 	public Transform end;
 
-	public CarMove Spawn () {
+	public void Spawn () {
 		GameObject car = (GameObject)Instantiate(cars[Random.Range(0, cars.Length)], transform.position, transform.rotation);
-		CarMove cm = car.GetComponent<CarMove>();
-		cm.end = end;
-		return cm;
+		car.GetComponent<CarMove>().end = end;
 	}
 }

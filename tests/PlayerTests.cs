@@ -165,7 +165,8 @@ public class PlayerTests
         var lane = Find<RoadManager>("ROADMANAGER").lanes[0];
         var enemy = ObjectPoolController.Instance.GiveZombie(lane.transform.position + new Vector3(-10, 0, 0), Quaternion.identity, 0);
         enemy.SetActive(true);
-        var car = lane.Spawn();
+        lane.Spawn();
+        var car = Object.FindObjectsOfType(typeof(CarMove)).Cast<CarMove>().First(c => c.transform.position == lane.transform.position);
         h.Game.Run(1);
         Assert.True(enemy.GetComponent<BPHealthZpmbie>().isDead);
         Assert.False(car.GetComponent<Rigidbody>().isKinematic);
