@@ -33,7 +33,7 @@ public class DetectCar : MonoBehaviour
                 }
                 else if(!cm.isBig && isBoss)
                 {
-                    if (Random.Range(0, 1) == 0)
+                    if (Random.Range(0, 2) == 0)
                     {
                         other.GetComponent<CarMove>().EnablePhysics(false, false);
                     }

@@ -285,7 +285,7 @@ public abstract class LEVELCNTRL : MonoBehaviour{
 
 	        enemiesNumb--;
 	        enemiesList.Remove(t.gameObject);
-
+	        enmiesTrans.Remove(t);
 
 			escaped++;
 
@@ -464,9 +464,9 @@ public abstract class LEVELCNTRL : MonoBehaviour{
 
 			if(SuitableSpawnTester.suitSpawns.Count == 0){
 				Debug.Log("no spawns");
-				foreach(Transform t in SuitableSpawnTester.suitSpawns){
-					if((t.position - player.position).sqrMagnitude < 5000){
-						newEnemy = ObjectPoolController.Instance.GiveZombie(t.position, t.rotation, type);
+				foreach(GameObject t in _locs){
+					if((t.transform.position - player.position).sqrMagnitude < 5000){
+						newEnemy = ObjectPoolController.Instance.GiveZombie(t.transform.position, t.transform.rotation, type);
 						Debug.Log("found emergency spawn");
 					}
 				}

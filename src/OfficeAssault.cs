@@ -188,6 +188,7 @@ public class OfficeAssault : LEVELCNTRL{
             switch (enemyType){
                 case 0: StartCoroutine(CreateEnemy(Random.Range(0, 2), 0, totEnemiesNumb, 1,0,0,0)); totEnemiesNumb++;break;
                 case 1: StartCoroutine(CreateEnemy(Random.Range(0, 2), 0, totEnemiesNumb, Random.Range(1,3),0,0,0)); totEnemiesNumb++;break;
+                case 2: StartCoroutine(CreateEnemy(3, 0, totEnemiesNumb, 1,0,0,0)); totEnemiesNumb++;break;
             }
             enemiesNumb++;
             phase++;

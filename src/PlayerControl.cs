@@ -817,8 +817,7 @@ public class PlayerControl : MonoBehaviour
     }
     /// <summary>
     /// Every 0.2 s while alive and holding a melee weapon, starts attacking when any enemy is
-    /// within 3.6 units; if already attacking, it always lifts the attack, so attacks pulse on and
-    /// off each tick.
+    /// within 3.6 units; if already attacking, it lifts the attack once none is that near.
     /// </summary>
     IEnumerator CheckEnemiesDist()
     {
@@ -830,15 +829,17 @@ public class PlayerControl : MonoBehaviour
             {
                 if (hitting)
                 {
+                    bool enemyNear = false;
                     for (int i = 0; i < LEVELCNTRL.enmiesTrans.Count; i++)
                     {
                         if (Vector3.Distance(LEVELCNTRL.enmiesTrans[i].position, transform.position) < 3.6f)
                         {
-
+                            enemyNear = true;
                             break;
                         }
                     }
-                    HitLifted();
+                    if (!enemyNear)
+                        HitLifted();
 
                 }
                 else

@@ -87,6 +87,8 @@ public class PlayerFire : MonoBehaviour
             case PlayerControl.Weapon.shotgun:
                 while (true)
                 {
+                    while (shotgunAmmo <= 0)
+                        yield return 0;
                     // Reload is started by name, so it runs apart from fireCR and StopFire leaves
                     // it running.
                     shotgunAmmo--;
@@ -156,7 +158,11 @@ public class PlayerFire : MonoBehaviour
                 yield return new WaitForSeconds(0.15f);
                 while (true)
                 {
+                    while (ak47Ammo <= 0)
+                        yield return 0;
                     ak47Ammo--;
+                    if (ak47Ammo == 0 && ak47TotAmmo > 0)
+                        StartCoroutine("ReloadAK47");
                     _playerASource.PlayOneShot(ak47Shot);
                     muzzleFireAK47.Emit(1);
                     dir = aimTarget.forward;
@@ -192,6 +198,15 @@ public class PlayerFire : MonoBehaviour
         int refill = Mathf.Min(shotgunClipSize - shotgunAmmo, shotgunTotAmmo);
         shotgunAmmo += refill;
         shotgunTotAmmo -= refill;
+    }
+
+    IEnumerator ReloadAK47()
+    {
+        _playerASource.PlayOneShot(reload);
+        yield return new WaitForSeconds(2);
+        int refill = Mathf.Min(ak47ClipSize - ak47Ammo, ak47TotAmmo);
+        ak47Ammo += refill;
+        ak47TotAmmo -= refill;
     }
 
 }

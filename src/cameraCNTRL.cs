@@ -24,8 +24,7 @@ public class cameraCNTRL : MonoBehaviour
     {
         _transform = transform;
 
-        // Sets the ray length once from the offset vector; upwards and backwards changing later in
-        // Died don't lengthen it.
+        // The ray length from the offset vector; Died sets it again for its new offset.
         dist = (player.up * upwards - player.forward * backwards).magnitude;
     }
     void LateUpdate()
@@ -58,5 +57,6 @@ public class cameraCNTRL : MonoBehaviour
         upwards++;
         backwards++;
         smooth /= 5;
+        dist = (player.up * upwards - player.forward * backwards).magnitude;
     }
 }

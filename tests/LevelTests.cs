@@ -42,6 +42,19 @@ public class LevelTests
         Assert.False(PlayerPrefs.HasKey("FirstMonthCompleted"));
     }
 
+    [Fact]
+    public void AWaveWithNoSpawnPointAheadComesFromOneNearThePlayer()
+    {
+        var h = new Harness(() => PlayerPrefs.SetInt("grenades", 1));
+        h.Level(3);
+        Player.transform.position = new Vector3(-1190, 0, 0);
+        h.Game.Run(7);
+        Assert.Empty(SuitableSpawnTester.suitSpawns);
+        Assert.NotEmpty(Radar.Instance.enemies);
+        Assert.Equal(Find<LEVELCNTRL>("Level").enemiesNumb, Object.FindObjectsOfType(typeof(AIScript)).Length);
+        Assert.All(Radar.Instance.enemies, e => Assert.InRange((e.position - Player.transform.position).sqrMagnitude, 0, 5000));
+    }
+
     public static TheoryData<string> Scenes =>
         new TheoryData<string>(Enumerable.Range(1, 30).Select(n => "e1m" + n).Append("OfficeAssault"));
 

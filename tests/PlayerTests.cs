@@ -42,6 +42,12 @@ public class PlayerTests
         Assert.True(enemy.isDead);
         Assert.True(Heard(h, "hit1") + Heard(h, "hit2") >= 2);
         Assert.Equal(1, Find<LEVELCNTRL>("Level").kills);
+        Enemy(1.2f, 10);
+        for (int tick = 0; tick < 5; tick++)
+        {
+            h.Game.Run(0.2f);
+            Assert.True(Player.GetComponent<Animator>().GetBool("hitPressed"));
+        }
     }
 
     [Fact]
@@ -114,6 +120,9 @@ public class PlayerTests
         var h = InLevel("17");
         h.Do("next", "fire", "wait 6");
         Assert.True(Heard(h, "shotgunShot") >= 8);
+        Assert.Equal(1, Heard(h, "reloadShotgun"));
+        h.Do("wait 14");
+        Assert.Equal(16, Heard(h, "shotgunShot"));
         Assert.Equal(1, Heard(h, "reloadShotgun"));
         h.Do("release");
         int shots = Heard(h, "shotgunShot");
