@@ -26,7 +26,7 @@ public class GameObjectPool {
 	}
 
 	GameObject Create () {
-		GameObject obj = (GameObject)Object.Instantiate(prefab);
+		GameObject obj = Object.Instantiate(prefab);
 		owners[obj] = this;
 		return obj;
 	}

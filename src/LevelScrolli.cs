@@ -17,8 +17,7 @@ public class LevelScrolli : MonoBehaviour {
 				if (PlayerPrefs.GetInt ("FirstMonthCompleted")<15)
 					v=-2;
 				// 20 gives (20+2)/30 ≈ 0.73; 10 gives (10-2)/30 ≈ 0.27.
-				float n = ((float)PlayerPrefs.GetInt ("FirstMonthCompleted")+(float)v)/30f;
-				sr.horizontalNormalizedPosition = (float)n;
+				sr.horizontalNormalizedPosition = (PlayerPrefs.GetInt ("FirstMonthCompleted")+v)/30f;
 			}
 		}
 		else

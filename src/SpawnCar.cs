@@ -12,7 +12,7 @@ public class SpawnCar : MonoBehaviour {
 	public Transform end;
 
 	public void Spawn () {
-		GameObject car = (GameObject)Instantiate(cars[Random.Range(0, cars.Length)], transform.position, transform.rotation);
+		GameObject car = Instantiate(cars[Random.Range(0, cars.Length)], transform.position, transform.rotation);
 		car.GetComponent<CarMove>().end = end;
 	}
 }

@@ -81,7 +81,7 @@ public class e1m27 : LEVELCNTRL {
 
 		// The int overload of Random.Range leaves out the upper bound, so the walk distance is a
 		// whole number from 35 to 59.
-		deltaDist = (float) Random.Range(35,60);
+		deltaDist = Random.Range(35,60);
 	}
 
 	protected override void ActivateRM () {
@@ -129,7 +129,7 @@ public class e1m27 : LEVELCNTRL {
 				for (int i = 0; i < maxEnemies; i++) {
 					// Each enemy spawns incr later than the one before. For example, with incr
 					// 0.5, stage 0 spawns at 1.5 s and 2 s.
-					startTime+=(float)incr;
+					startTime+=incr;
 					StartCoroutine(CreateEnemy(12, startTime, totEnemiesNumb, Random.Range(1,4), 0,0,0));
 					totEnemiesNumb++;						
 				}
@@ -172,7 +172,7 @@ public class e1m27 : LEVELCNTRL {
 				}		
 				StartCoroutine(GetSuitableLocs(startTime));
 				for (int i = 0; i < maxEnemies; i++) {
-					startTime+=(float)incr;
+					startTime+=incr;
 
 					// Range(0,4) > 0 is true for 1, 2 or 3, so type 4 to 7 comes up 3 times in 4
 					// and type 11 once in 4.
@@ -218,7 +218,7 @@ public class e1m27 : LEVELCNTRL {
 				}		
 				StartCoroutine(GetSuitableLocs(startTime));
 				for (int i = 0; i < maxEnemies; i++) {
-					startTime+=(float)incr;
+					startTime+=incr;
 					
 					if (Random.Range (0,4) > 0) {
 						StartCoroutine (CreateEnemy (Random.Range(4,8), startTime, totEnemiesNumb, Random.Range (1, 4), 0, 0, 0)); 
@@ -263,7 +263,7 @@ public class e1m27 : LEVELCNTRL {
 				}		
 				StartCoroutine(GetSuitableLocs(startTime));
 				for (int i = 0; i < maxEnemies; i++) {
-					startTime+=(float)incr;
+					startTime+=incr;
 
 					StartCoroutine (CreateEnemy (Random.Range(8,12), startTime, totEnemiesNumb, Random.Range (1, 4), 0, 0, 0)); 
 

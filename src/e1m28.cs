@@ -78,7 +78,7 @@ public class e1m28 : LEVELCNTRL {
 
 		// The value is a whole number from 35 to 59, because the int overload of Random.Range
 		// leaves out the upper bound.
-		deltaDist = (float) Random.Range(35,60);
+		deltaDist = Random.Range(35,60);
 	}
 
 	protected override void ActivateRM () {
@@ -117,7 +117,7 @@ public class e1m28 : LEVELCNTRL {
 				StartCoroutine(GetSuitableLocs(startTime));
 				startTime=1;
 				for (int i = 0; i < maxEnemies; i++) {
-					startTime+=(float)incr;
+					startTime+=incr;
 
 					// 3 times in 4 the type is 0 to 3, picked by Range(0,4), and once in 4 it is
 					// type 10.
@@ -167,7 +167,7 @@ public class e1m28 : LEVELCNTRL {
 				}		
 				StartCoroutine(GetSuitableLocs(startTime));
 				for (int i = 0; i < maxEnemies; i++) {
-					startTime+=(float)incr;
+					startTime+=incr;
 
 					StartCoroutine (CreateEnemy (11, startTime, totEnemiesNumb, Random.Range (1, 4), 0, 0, 0)); 
 
@@ -208,7 +208,7 @@ public class e1m28 : LEVELCNTRL {
 				}		
 				StartCoroutine(GetSuitableLocs(startTime));
 				for (int i = 0; i < maxEnemies; i++) {
-					startTime+=(float)incr;
+					startTime+=incr;
 					
 					StartCoroutine (CreateEnemy (11, startTime, totEnemiesNumb, Random.Range (1, 4), 0, 0, 0)); 
 					
@@ -250,7 +250,7 @@ public class e1m28 : LEVELCNTRL {
 				}		
 				StartCoroutine(GetSuitableLocs(startTime));
 				for (int i = 0; i < maxEnemies; i++) {
-					startTime+=(float)incr;
+					startTime+=incr;
 
 					StartCoroutine (CreateEnemy (Random.Range(4,8), startTime, totEnemiesNumb, Random.Range (1, 4), 0, 0, 0)); 
 

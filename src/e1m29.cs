@@ -77,7 +77,7 @@ public class e1m29 : LEVELCNTRL {
 		SuitableSpawnTester.backDist = 1;
 
 		// This gives 35 to 59, since the int Range leaves out the maximum.
-		deltaDist = (float) Random.Range(35,60);
+		deltaDist = Random.Range(35,60);
 	}
 
 	protected override void ActivateRM () {
@@ -113,7 +113,7 @@ public class e1m29 : LEVELCNTRL {
 				StartCoroutine(GetSuitableLocs(startTime));
 				startTime=1;
 				for (int i = 0; i < maxEnemies; i++) {
-					startTime+=(float)incr;
+					startTime+=incr;
 
 					// Range(0,7) > 0 picks types 0 to 3 six times in 7 and type 12 once in 7. The
 					// single spawns for this stage use 5 in 6 instead.
@@ -162,7 +162,7 @@ public class e1m29 : LEVELCNTRL {
 				}		
 				StartCoroutine(GetSuitableLocs(startTime));
 				for (int i = 0; i < maxEnemies; i++) {
-					startTime+=(float)incr;
+					startTime+=incr;
 
 					// Range(0,13) can give any type from 0 to 12.
 					StartCoroutine (CreateEnemy (Random.Range(0,13), startTime, totEnemiesNumb, Random.Range (1, 4), 0, 0, 0)); 
@@ -204,7 +204,7 @@ public class e1m29 : LEVELCNTRL {
 				}		
 				StartCoroutine(GetSuitableLocs(startTime));
 				for (int i = 0; i < maxEnemies; i++) {
-					startTime+=(float)incr;
+					startTime+=incr;
 					
 					StartCoroutine (CreateEnemy (Random.Range(0,13), startTime, totEnemiesNumb, Random.Range (1, 4), 0, 0, 0)); 
 					
@@ -246,7 +246,7 @@ public class e1m29 : LEVELCNTRL {
 				}		
 				StartCoroutine(GetSuitableLocs(startTime));
 				for (int i = 0; i < maxEnemies; i++) {
-					startTime+=(float)incr;
+					startTime+=incr;
 
 					// Type 10 comes up 3 times in 4 and type 11 once in 4. The type 11 enemy
 					// always gets 2 as its fourth argument.

@@ -192,7 +192,7 @@ public class PlayerTests
         var lane = Find<RoadManager>("ROADMANAGER").lanes[0];
         var enemy = ObjectPoolController.Instance.GiveZombie(lane.transform.position + new Vector3(-10, 0, 0), Quaternion.identity, type);
         enemy.SetActive(true);
-        var car = (GameObject)Object.Instantiate(lane.cars[bigCar ? 1 : 0], lane.transform.position, lane.transform.rotation);
+        var car = Object.Instantiate(lane.cars[bigCar ? 1 : 0], lane.transform.position, lane.transform.rotation);
         car.GetComponent<CarMove>().end = lane.end;
         h.Game.Run(1);
         Assert.Equal(killed, enemy.GetComponent<BPHealthZpmbie>().isDead);
@@ -202,7 +202,7 @@ public class PlayerTests
     static CarMove CarAtPlayer(bool big)
     {
         var lane = Find<RoadManager>("ROADMANAGER").lanes[0];
-        var car = (GameObject)Object.Instantiate(lane.cars[big ? 1 : 0], Player.transform.position + new Vector3(6, 0, 0), lane.transform.rotation);
+        var car = Object.Instantiate(lane.cars[big ? 1 : 0], Player.transform.position + new Vector3(6, 0, 0), lane.transform.rotation);
         car.GetComponent<CarMove>().end = lane.end;
         return car.GetComponent<CarMove>();
     }
