@@ -79,8 +79,8 @@ public class e1m24:LEVELCNTRL {
         
 
         rm.GetComponent<RoadManager>().enabled = true;
-        SpawnCar.minSpawnTime = 2+0;
-        SpawnCar.maxSpawnTime = 10+0 + 2;
+        SpawnCar.minSpawnTime = 2;
+        SpawnCar.maxSpawnTime = 12;
         SuitableSpawnTester.maxDist = 900 * 4;
         SuitableSpawnTester.minDist = 600;
                 SuitableSpawnTester.allowBothSides = true;

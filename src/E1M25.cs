@@ -69,14 +69,14 @@ public class e1m25:LEVELCNTRL {
         
         finalStage = 4;
         stage = 0;
-        // Stage 0 wave 0 sets deltaDist to 40 during this call. Line 502 then replaces it with a
-        // random value.
+        // Stage 0 wave 0 sets deltaDist to 40 during this call. The Random.Range at the end of
+        // Start then replaces it with a random value.
         ManageEnemies();
        
 
         rm.GetComponent<RoadManager>().enabled = true;
-        SpawnCar.minSpawnTime = 2+0;
-        SpawnCar.maxSpawnTime = 10+0 + 2;
+        SpawnCar.minSpawnTime = 2;
+        SpawnCar.maxSpawnTime = 12;
         SuitableSpawnTester.maxDist = 900 * 4;
         SuitableSpawnTester.minDist = 600;
                 SuitableSpawnTester.allowBothSides = true;

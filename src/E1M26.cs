@@ -68,13 +68,14 @@ public class e1m26:LEVELCNTRL {
         
         finalStage = 4;
         stage = 0;
-        // Stage 0 wave 0 sets deltaDist to 40 here, and line 922 then replaces it.
+        // Stage 0 wave 0 sets deltaDist to 40 here, and the Random.Range at the end of Start
+        // then replaces it.
         ManageEnemies();
         
 
         rm.GetComponent<RoadManager>().enabled = true;
-        SpawnCar.minSpawnTime = 2+0;
-        SpawnCar.maxSpawnTime = 10+0 + 2;
+        SpawnCar.minSpawnTime = 2;
+        SpawnCar.maxSpawnTime = 12;
         SuitableSpawnTester.maxDist = 900 * 4;
         SuitableSpawnTester.minDist = 600;
                 SuitableSpawnTester.allowBothSides = true;

@@ -146,7 +146,7 @@ public class OfficeAssault : LEVELCNTRL{
                         maxEnemies = 1;
 	                    speedMin = 1.5f;
 	                    speedMax = 2f;
-						phaseFinal = 1+0+0+0;
+						phaseFinal = 1;
 	                    maxEnemyTypes = 6;
 	                    waveFinal = 0;
 						enemyType = 2;
