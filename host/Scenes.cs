@@ -376,8 +376,9 @@ public static class Scenes
         Road("ROADMANAGER_LEFT", 30, cars);
         Road("ROADMANAGER_RIGHT", -30, cars);
         Road("ROADMANAGER_WALK", 60, cars);
-        Add<PlayCrashes>(Make("CARAUDIO"), p => p.crashes = new[] { Clip("crash1"), Clip("crash2") });
-        Add<AudioSource>(GameObject.Find("CARAUDIO"));
+        var carAudio = Make("CARAUDIO");
+        Add<PlayCrashes>(carAudio, p => p.crashes = new[] { Clip("crash1"), Clip("crash2") });
+        Add<AudioSource>(carAudio);
 
         for (int i = 0, x = 50; x >= -1200; i++, x -= 12)
         {

@@ -21,7 +21,6 @@ namespace UnityEngine
         public void SetFloat(string name, float value) => parameters[name] = value;
         public float GetFloat(string name) => Get(name) is float f ? f : 0;
         public void SetInteger(string name, int value) => parameters[name] = value;
-        public int GetInteger(string name) => Get(name) is int i ? i : 0;
         public void SetBool(string name, bool value) => parameters[name] = value;
         public bool GetBool(string name) => Get(name) is bool b && b || triggers.Contains(name);
         public void SetTrigger(string name) => triggers.Add(name);
@@ -56,15 +55,9 @@ namespace UnityEngine
         /// <summary>The names of the clips played, in order.</summary>
         [NonSerialized] public readonly List<string> played = new List<string>();
 
-        public bool isPlaying { get; private set; }
+        public void Play() => played.Add(clip ? clip.name : name);
 
-        public void Play()
-        {
-            isPlaying = true;
-            played.Add(clip ? clip.name : name);
-        }
-
-        public void Stop() => isPlaying = false;
+        public void Stop() { }
 
         public void PlayOneShot(AudioClip c) => played.Add(c ? c.name : "(none)");
     }

@@ -188,7 +188,7 @@ namespace UnityEngine
         public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = AllLayers) =>
             colliders.Where(c => InMask(c, layerMask) && c.DistanceTo(position) <= radius).ToArray();
 
-        internal static void Forget(GameObject go) =>
+        internal static void Forget() =>
             touching.RemoveWhere(p => !p.Item1.gameObject.activeInHierarchy || !p.Item2.gameObject.activeInHierarchy);
 
         static void Enter(Collider self, Collider other)

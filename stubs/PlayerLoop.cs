@@ -82,7 +82,7 @@ namespace UnityEngine
                     mb.StopAllCoroutines();
                 }
             }
-            if (!active) Physics.Forget(go);
+            if (!active) Physics.Forget();
         }
 
         /// <summary>Sends Awake and OnEnable to the scene just built.</summary>
@@ -170,7 +170,7 @@ namespace UnityEngine
                 if (!mb.destroyed && mb.started && mb.isActiveAndEnabled) Send(mb, message);
         }
 
-        /// <summary>One frame of dt seconds: FixedUpdate and physics, Start, Update, Invoke and coroutines, LateUpdate.</summary>
+        /// <summary>One frame of dt seconds: Start, FixedUpdate and physics, Update, Invoke and coroutines, LateUpdate.</summary>
         public static void Step(float dt)
         {
             SceneManagement.SceneManager.LoadPending();

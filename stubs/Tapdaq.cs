@@ -5,15 +5,9 @@ using System;
 
 namespace Tapdaq
 {
-    public class TDAdEvent
-    {
-        public string tag;
-    }
+    public class TDAdEvent { }
 
-    public class TDVideoReward
-    {
-        public string tag;
-    }
+    public class TDVideoReward { }
 
     public static class TDCallbacks
     {
@@ -21,11 +15,11 @@ namespace Tapdaq
         public static event Action<TDVideoReward> RewardVideoValidated;
         public static event Action<TDAdEvent> AdClosed;
 
-        internal static void Watched(string tag)
+        internal static void Watched()
         {
-            AdWillDisplay?.Invoke(new TDAdEvent { tag = tag });
-            RewardVideoValidated?.Invoke(new TDVideoReward { tag = tag });
-            AdClosed?.Invoke(new TDAdEvent { tag = tag });
+            AdWillDisplay?.Invoke(new TDAdEvent());
+            RewardVideoValidated?.Invoke(new TDVideoReward());
+            AdClosed?.Invoke(new TDAdEvent());
         }
     }
 
@@ -33,6 +27,6 @@ namespace Tapdaq
     {
         public static bool IsRewardedVideoReady(string tag) => true;
 
-        public static void ShowRewardVideo(string tag) => TDCallbacks.Watched(tag);
+        public static void ShowRewardVideo(string tag) => TDCallbacks.Watched();
     }
 }
